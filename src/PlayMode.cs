@@ -1,0 +1,5 @@
+public enum PlayMode
+{
+    LEVEL = 0,
+    ENDLESS = 1,
+}

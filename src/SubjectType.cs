@@ -1,0 +1,7 @@
+public enum SubjectType
+{
+    ANIMAL = 0,
+    DRESS = 1,
+    FRUITS = 2,
+    FURNITURE = 3,
+}
