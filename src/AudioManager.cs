@@ -65,6 +65,7 @@ public class AudioManager : MonoBehaviour
         // A stored 1 means muted. A missing key reads as 0, so both start unmuted.
         SoundMute = PlayerPrefs.GetInt("SoundMute", 0) == 1;
         MusicMute = PlayerPrefs.GetInt("MusicMute", 0) == 1;
+        MusicSource.mute = MusicMute;
         PlayMusic("bgm");
     }
 

@@ -138,7 +138,7 @@ public class ModePanel : Panel
 
     public void ButtonEndlessUnlock_Click()
     {
-        SDK.Pay(1);
+        SDK.Pay(1, gameObject);
     }
 
     public void buySucces()
