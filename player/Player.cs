@@ -125,7 +125,10 @@ public static class Player
                 case ImageToggle it: s += it.isOn ? " toggle on" : " toggle off"; break;
                 case TextMesh tm: s += $" text \"{tm.text}\""; break;
                 case Animator an: s += " animation " + (an.playingState ?? "none"); break;
-                case SpriteRenderer sr when sr.sprite != null: s += $" sprite {sr.sprite.name} alpha {sr.color.a:F2} at {sr.transform.position}"; break;
+                case SpriteRenderer sr when sr.sprite != null:
+                    s += $" sprite {sr.sprite.name} alpha {sr.color.a:F2} at {sr.transform.position}";
+                    if (sr.material.color != Color.white) s += " tinted " + sr.material.color;
+                    break;
                 case LineRenderer lr when lr.numPositions > 0:
                     s += $" line alpha {lr.startColor.a:F2}:" + string.Concat(Enumerable.Range(0, lr.numPositions).Select(k => " " + (Vector2)lr.GetPosition(k)));
                     if (lr.name == "Line2") s += $" at {lr.transform.position} turned {lr.transform.eulerAngles.z:F0}";

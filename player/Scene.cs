@@ -253,6 +253,7 @@ public static class Scene
     {
         var draw = Add<Draw>(null, "Draw", false);
         draw.colider2d = draw.gameObject.AddComponent<BoxCollider2D>();
+        draw.points = new Vector3[0];
         draw.line = Add<LineRenderer>(draw, "Line", false);
         draw.line2 = Add<LineRenderer>(draw, "Line2", false);
         LineRenderer Band(int i, Color c)
