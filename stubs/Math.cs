@@ -87,7 +87,7 @@ namespace UnityEngine
         static float Deg(double rad)
         {
             double d = Math.Round(rad * 180 / Math.PI, 4) % 360;
-            return (float)(d < 0 ? d + 360 : d);
+            return (float)(d < 0 ? d + 360 : d + 0.0);
         }
 
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
