@@ -14,6 +14,7 @@ public class JobTests : SceneTest
         Assert.Contains("[sound] play bgm (loop)", started);
         Assert.Contains("[android] CallStatic TuiSongType()", started);
         Assert.Contains("[android] CallStatic GameBannerADshow()", started);
+        Assert.Contains("[android] CallStatic GameBannerADprestrain()", started);
         Run("wait 1.2");
         Assert.StartsWith("frame", Get<Image>("HomePanelEffect/Frames").sprite.name);
         Assert.Equal(0f, Get<Image>("HomePanelEffect/Cloud").color.a);
@@ -141,6 +142,7 @@ public class JobTests : SceneTest
         OpenLevel(12);
         Hold(Draw.star1 + 0.5f);
         Assert.Equal(1, Saved().endlessState);
+        Assert.True(Shown("LevelEndPanel/SubjectTips") && !Shown("LevelEndPanel/Next"));
         Run("click LevelEndPanel/Back", "click LevelPanel/Back", "drag ModePanel 300", "click ModePanel/Endless");
         Assert.False(Shown("ModePanel/EndlessDialog"));
         Assert.Equal("无尽模式", TextOf("GamePanel/Title"));
@@ -278,18 +280,17 @@ public class JobTests : SceneTest
     [Fact]
     public void J18_GameMenuShowsAndSetsTheMutes()
     {
-        AudioManager.SetMusicMute(true);
+        AudioManager.SetSoundMute(true);
         OpenLevel(1);
         Run("click GamePanel/Menu");
-        Assert.False(Get<ImageToggle>("MenuView/Music").isOn);
-        Assert.True(Get<ImageToggle>("MenuView/Sound").isOn);
+        Assert.True(Get<ImageToggle>("MenuView/Music").isOn);
+        Assert.False(Get<ImageToggle>("MenuView/Sound").isOn);
         Run("click MenuView/Music", "click MenuView/Sound");
-        Assert.False(AudioManager.MusicMute);
-        Assert.True(AudioManager.SoundMute);
-        Assert.Equal("SoundOff", Get<Image>("MenuView/Sound").sprite.name);
+        Assert.True(AudioManager.MusicMute);
+        Assert.False(AudioManager.SoundMute);
+        Assert.Equal("SoundOn", Get<Image>("MenuView/Sound").sprite.name);
         Run("click MenuView/Close");
         Assert.False(Shown("GamePanel/MenuView"));
-        AudioManager.SetSoundMute(false);
         Assert.Contains("[sound] play click", Run("click GamePanel/Tips"));
         Run("click GamePanel/Menu", "click MenuView/Level");
         Assert.True(Shown("LevelPanel") && !Shown("GamePanel"));
@@ -363,14 +364,21 @@ public class JobTests : SceneTest
         float z = perfect.localEulerAngles.z;
         Run("wait 0.2");
         Assert.NotEqual(z, z = perfect.localEulerAngles.z);
-        Run("menu ResultView/Perfect RecordBeginValue");
-        Assert.Equal(z, perfect.GetComponent<TweenRotation>().beginValue.z);
         perfect.gameObject.SetActive(false);
-        z = perfect.localEulerAngles.z;
         Run("wait 0.2");
         Assert.Equal(z, perfect.localEulerAngles.z);
+        perfect.gameObject.SetActive(true);
+        Run("wait 0.05");
+        Assert.InRange(perfect.localScale.x, 0.01f, 0.99f);
+        (Vector3 scale, z) = (perfect.localScale, perfect.localEulerAngles.z);
+        Run("menu ResultView/Perfect RecordBeginValue");
+        Assert.Equal(scale, perfect.GetComponent<TweenScale>().beginValue);
+        Assert.Equal(z, perfect.GetComponent<TweenRotation>().beginValue.z);
         Run("wait 4");
-        Assert.True(Get<Image>("LevelEndPanel/Effect").color.a < 1);
+        var effect = Get<Image>("LevelEndPanel/Effect");
+        float alpha = effect.color.a;
+        Run("wait 0.1");
+        Assert.NotEqual(alpha, effect.color.a);
         Assert.Equal("frame0", frames.sprite.name);
     }
 
