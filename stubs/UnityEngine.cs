@@ -161,7 +161,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add((methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => invokes.Clear();
