@@ -31,8 +31,9 @@ public static class Player
         string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0) return;
         float Num(int i) => a.Length > i ? float.Parse(a[i], System.Globalization.CultureInfo.InvariantCulture) : 0;
-        GameObject go = a.Length > 1 && a[0] != "key" && a[0] != "wait" ? GameObject.Find(a[1]) : null;
-        if (a.Length > 1 && go == null && a[0] != "key" && a[0] != "wait")
+        bool takesPath = a[0] is "click" or "press" or "drag" or "menu";
+        GameObject go = takesPath && a.Length > 1 ? GameObject.Find(a[1]) : null;
+        if (takesPath && go == null)
         {
             Console.WriteLine("no active object " + a[1]);
             return;

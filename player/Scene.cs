@@ -5,7 +5,6 @@
  * Pictures are blank placeholder sprites (missing art), named after what they show.
  */
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
@@ -15,8 +14,6 @@ using UnityEngine.UI;
 
 public static class Scene
 {
-    static readonly List<GameObject> roots = new List<GameObject>();
-
     static Sprite Art(string name) => new Sprite { name = name, rect = new Rect(0, 0, 100, 100) };
     static Sprite[] Arts(string name, int n) => Enumerable.Range(0, n).Select(i => Art(name + i)).ToArray();
 
@@ -24,7 +21,7 @@ public static class Scene
     static T Add<T>(Component parent, string name, bool ui = true) where T : Component
     {
         var go = new GameObject(name, ui ? new[] { typeof(RectTransform) } : new Type[0]);
-        if (parent == null) { go.SetActive(false); roots.Add(go); }
+        if (parent == null) go.SetActive(false);
         else go.transform.SetParent(parent.transform);
         return typeof(Transform).IsAssignableFrom(typeof(T)) ? go.transform as T : go.AddComponent<T>();
     }
@@ -58,7 +55,6 @@ public static class Scene
     public static void Build()
     {
         Engine.Reset();
-        roots.Clear();
         Add<SDK>(null, "SDK", false);
         Add<EventSystem>(null, "EventSystem", false);
         BuildAudio();
@@ -78,7 +74,7 @@ public static class Scene
         ((SpriteRenderer)ip.render).sprite = Art("point");
         ip.text = ip.gameObject.AddComponent<TextMesh>();
         ip.gameObject.AddComponent<BoxCollider2D>();
-        foreach (GameObject root in roots) root.SetActive(true);
+        foreach (GameObject root in Engine.roots) root.SetActive(true);
         Engine.Step();
     }
 

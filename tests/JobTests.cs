@@ -198,7 +198,8 @@ public class JobTests : SceneTest
         NotNew();
         OpenLevel(1);
         float len = (Draw.star3 + Draw.star4) / 2;
-        Run($"press Draw {System.Math.Round(len * 6) / 60f}", "wait 0.1");
+        Press(len);
+        Run("wait 0.1");
         Assert.Equal((float)System.Math.Round(len * 6) / 6, Get<LineRenderer>("Draw/Line2").GetPosition(1).y, 2);
         Run("wait 0.6");
         Assert.Equal("full", Get<SpriteRenderer>("Draw/Picture").sprite.name);
@@ -223,7 +224,7 @@ public class JobTests : SceneTest
         Run("press Draw 1", "wait 2");
         Assert.Equal(10f, Get<LineRenderer>("Draw/Line2").GetPosition(1).y, 2);
         Assert.False(Get<Button>("GamePanel/Menu").interactable);
-        Run($"press Draw 1");
+        Run("press Draw 1");
         Assert.Equal(Draw.length, Get<LineRenderer>("Draw/Line2").GetPosition(1).y);
         Assert.True(Shown("GuidePanel/Hand/FingerUp") && !Shown("GuidePanel/Hand/FingerDown"));
         Run("wait 8");

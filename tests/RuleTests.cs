@@ -23,7 +23,7 @@ public class RuleTests : SceneTest
         };
         foreach (var (len, stars, picture, sound, message) in cases)
         {
-            string round = Run(System.FormattableString.Invariant($"press Draw {System.Math.Round(len * 6) / 60}"), "wait 3");
+            string round = Press(len) + Run("wait 3");
             Assert.Equal(message, Get<Image>("Msg2/Msg2").sprite.name);
             round += Run("wait 5");
             Assert.Contains("[sound] play " + sound, round);

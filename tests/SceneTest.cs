@@ -61,9 +61,12 @@ public abstract class SceneTest : IDisposable
         Run("click HomePanel/Start", "click ModePanel/Classics", "click ANIMAL/Level" + levId);
     }
 
-    /// <summary>Holds until the stick is that long (a frame grows it by a sixth of a unit) and
-    /// waits for the round to end.</summary>
-    protected string Hold(float units) => Run(FormattableString.Invariant($"press Draw {Math.Round(units * 6) / 60}"), "wait 8");
+    /// <summary>Holds until the stick is that long (a frame grows it by a sixth of a unit), lets go
+    /// and waits for the round to end.</summary>
+    protected string Hold(float units) => Press(units) + Run("wait 8");
+
+    /// <summary>Holds until the stick is that long and lets go.</summary>
+    protected string Press(float units) => Run(FormattableString.Invariant($"press Draw {Math.Round(units * 6) / 60}"));
 
     protected static UserData Saved() => LitJson.JsonMapper.ToObject<UserData>(PlayerPrefs.GetString("UserData"));
 }
