@@ -55,9 +55,9 @@ public static class Player
     static void Click(GameObject go)
     {
         var data = new PointerEventData(EventSystem.current) { position = Screen(go) };
-        if (go.GetComponent<Button>() is Button b && b.enabled && b.interactable) b.onClick.Invoke();
-        if (go.GetComponent<Toggle>() is Toggle t && t.enabled && t.interactable) t.isOn = !t.isOn;
-        foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        if (go.GetComponent<Button>() is Button b && b.enabled && b.interactable) Call(b.onClick.Invoke);
+        if (go.GetComponent<Toggle>() is Toggle t && t.enabled && t.interactable) Call(() => t.isOn = !t.isOn);
+        foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) Call(() => h.OnPointerClick(data));
         Engine.Step();
     }
 
@@ -80,7 +80,7 @@ public static class Player
         Vector2 start = Screen(go);
         void Send<T>(Vector2 pos, Vector2 delta, Action<T, PointerEventData> call)
         {
-            if (h != null && h.GetComponent<T>() is T handler) call(handler, new PointerEventData(EventSystem.current) { position = pos, delta = delta });
+            if (h != null && h.GetComponent<T>() is T handler) Call(() => call(handler, new PointerEventData(EventSystem.current) { position = pos, delta = delta }));
         }
         Input.SetMouse(true, start, go);
         Send<IBeginDragHandler>(start, Vector2.zero, (x, e) => x.OnBeginDrag(e));
@@ -100,8 +100,16 @@ public static class Player
     {
         foreach (Component c in go.GetComponents<Component>())
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (m.GetCustomAttributes<ContextMenuAttribute>().Any(cm => cm.menuItem == entry)) m.Invoke(c, null);
+                if (m.GetCustomAttributes<ContextMenuAttribute>().Any(cm => cm.menuItem == entry)) Call(() => m.Invoke(c, null));
         Engine.Step();
+    }
+
+    /// <summary>Calls a handler; as the engine's event system does, an exception it throws is logged
+    /// and the game goes on.</summary>
+    static void Call(Action handler)
+    {
+        try { handler(); }
+        catch (Exception e) { Debug.LogError(e is TargetInvocationException t ? t.InnerException : e); }
     }
 
     /// <summary>A world object where the camera shows it; a UI object at the middle of the screen.</summary>

@@ -413,7 +413,7 @@ namespace UnityEngine
     /// <summary>Strings and ints kept in one JSON file, written by Save and on quit.</summary>
     public static class PlayerPrefs
     {
-        static string _path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game", "PlayerPrefs.json");
+        static string _path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Game", "PlayerPrefs.json");
         static Dictionary<string, JsonElement> values;
 
         public static string path
@@ -431,7 +431,6 @@ namespace UnityEngine
             Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
         public static void SetInt(string key, int value) => Values[key] = JsonSerializer.SerializeToElement(value);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {

@@ -300,6 +300,7 @@ public class JobTests : SceneTest
     [Fact]
     public void J19_MissingBrokenAndEmptyLevelDataShowMessages()
     {
+        NotNew();
         OpenLevel(1);
         string dir = Path.Combine(System.AppContext.BaseDirectory, "Resources/ImageData/ANIMAL/99");
         Directory.CreateDirectory(dir);
@@ -315,8 +316,12 @@ public class JobTests : SceneTest
         Draw.levId = 13;
         Draw.LoadData();
         Assert.Equal("关卡数据还在制作中", TextOf("MessagePanel/Content"));
-        Draw.points = new Vector3[0];
-        Run("click MessagePanel", "press Draw 1");
+        Run("click MessagePanel", "press Draw 0.05", "click GamePanel/Menu", "click MenuView/Level");
+        string level1 = Path.Combine(System.AppContext.BaseDirectory, "Resources/ImageData/ANIMAL/1/data.json"), saved = File.ReadAllText(level1);
+        File.WriteAllText(level1, "{\"length\":10.0,\"star1\":2.0,\"star2\":4.0,\"star3\":6.0,\"star4\":8.0,\"points\":[]}");
+        try { Assert.Contains("Error: System.IndexOutOfRangeException", Run("click ANIMAL/Level1")); }
+        finally { File.WriteAllText(level1, saved); }
+        Run("press Draw 1");
         Assert.Equal("还没有数据", TextOf("MessagePanel/Content"));
     }
 
