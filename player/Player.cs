@@ -100,7 +100,7 @@ public static class Player
     {
         foreach (Component c in go.GetComponents<Component>())
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (m.GetCustomAttributes<ContextMenuAttribute>().Any(cm => cm.menuItem == entry)) Call(() => m.Invoke(c, null));
+                if (m.GetCustomAttributes<ContextMenuAttribute>().Any(cm => cm.menuItem == entry)) Call(() => m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null));
         Engine.Step();
     }
 
@@ -109,7 +109,7 @@ public static class Player
     static void Call(Action handler)
     {
         try { handler(); }
-        catch (Exception e) { Debug.LogError(e is TargetInvocationException t ? t.InnerException : e); }
+        catch (Exception e) { Debug.LogError(e); }
     }
 
     /// <summary>A world object where the camera shows it; a UI object at the middle of the screen.</summary>

@@ -132,6 +132,8 @@ namespace DG.Tweening
             return tw;
         }
 
+        internal static float Lerp(float a, float b, float p) => a + (b - a) * p;
+
         internal static int Kill(object target)
         {
             var list = tweens.Where(t => t.target == target && !t.killed).ToList();
@@ -140,10 +142,10 @@ namespace DG.Tweening
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Add(null, () => getter(), v => setter(v), _ => endValue, duration, (a, b, p) => a + (b - a) * p);
+            Add(null, () => getter(), v => setter(v), _ => endValue, duration, Lerp);
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            Add(null, () => getter(), v => setter(v), _ => endValue, duration, (a, b, p) => (int)Math.Round(a + (b - a) * p));
+            Add(null, () => getter(), v => setter(v), _ => endValue, duration, (a, b, p) => (int)Math.Round(Lerp(a, b, p)));
     }
 
     public static class DOVirtual
@@ -154,8 +156,6 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Vector3 Lerp(Vector3 a, Vector3 b, float p) => Vector3.Lerp(a, b, p);
-
         /// <summary>Fast turns each angle the short way round; FastBeyond360 takes endValue as it is.</summary>
         static Vector3 RotateEnd(Vector3 from, Vector3 to, RotateMode mode)
         {
@@ -165,24 +165,24 @@ namespace DG.Tweening
         }
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            DOTween.Add(t, () => t.eulerAngles, v => t.eulerAngles = v, from => RotateEnd(from, endValue, mode), duration, Lerp);
+            DOTween.Add(t, () => t.eulerAngles, v => t.eulerAngles = v, from => RotateEnd(from, endValue, mode), duration, Vector3.Lerp);
 
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            DOTween.Add(t, () => t.localEulerAngles, v => t.localEulerAngles = v, from => RotateEnd(from, endValue, mode), duration, Lerp);
+            DOTween.Add(t, () => t.localEulerAngles, v => t.localEulerAngles = v, from => RotateEnd(from, endValue, mode), duration, Vector3.Lerp);
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
-            DOTween.Add(t, () => t.localScale, v => t.localScale = v, _ => endValue, duration, Lerp);
+            DOTween.Add(t, () => t.localScale, v => t.localScale = v, _ => endValue, duration, Vector3.Lerp);
 
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration) =>
-            DOTween.Add(t, () => (Vector3)t.anchoredPosition, v => t.anchoredPosition = v, _ => endValue, duration, Lerp);
+            DOTween.Add(t, () => (Vector3)t.anchoredPosition, v => t.anchoredPosition = v, _ => endValue, duration, Vector3.Lerp);
 
         public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration) =>
-            DOTween.Add(t, () => t.anchoredPosition.x, v => t.anchoredPosition = new Vector2(v, t.anchoredPosition.y), _ => endValue, duration, (a, b, p) => a + (b - a) * p);
+            DOTween.Add(t, () => t.anchoredPosition.x, v => t.anchoredPosition = new Vector2(v, t.anchoredPosition.y), _ => endValue, duration, DOTween.Lerp);
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration) =>
-            DOTween.Add(t, () => t.anchoredPosition.y, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v), _ => endValue, duration, (a, b, p) => a + (b - a) * p);
+            DOTween.Add(t, () => t.anchoredPosition.y, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v), _ => endValue, duration, DOTween.Lerp);
 
         public static Tweener DOColor(this SpriteRenderer t, Color endValue, float duration) =>
             DOTween.Add(t, () => t.color, v => t.color = v, _ => endValue, duration, Color.Lerp);
