@@ -146,7 +146,7 @@ public class AudioManager : MonoBehaviour
         if (audio)
         {
             audio.clip = clip;
-            audio.loop = true;
+            audio.loop = loop;
             audio.Play();
         }
     }
@@ -165,6 +165,7 @@ public class AudioManager : MonoBehaviour
         MusicMute = b;
         PlayerPrefs.SetInt("MusicMute", b ? 1 : 0);
         AudioSource audio = DefaultMusicSource;
-        audio.mute = b;
+        if (audio)
+            audio.mute = b;
     }
 }

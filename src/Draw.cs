@@ -231,6 +231,7 @@ public class Draw : MonoBehaviour
             line2.numPositions = 0;
             UI.gamePanel.IsDrawing = false;
             isDrawing = false;
+            AudioManager.StopSound("pressed");
             yield break;
         }
         colider2d.enabled = false;

@@ -45,6 +45,8 @@ public class TweenSprite : MonoBehaviour
     {
         if (m_Tween != null)
             m_Tween.Kill();
+        if (img == null)
+            img = GetComponent<Image>();
         // Disabling always shows frame 0, so a later enable starts from a known frame.
         img.sprite = sprites[0];
     }

@@ -40,7 +40,7 @@ public class UserData
                 var subject2 = this.subjects.Find((Subject p) => { return p.type == nextType; });
                 if (subject2 != null)
                 {
-                    subject2.maxLevel = 1;
+                    subject2.maxLevel = Math.Max(subject2.maxLevel, 1);
                 }
             }
 

@@ -74,6 +74,9 @@ public class JobTests : SceneTest
         Assert.False(Get<Toggle>("HomePanel/ToggleSound").isOn || Get<Toggle>("HomePanel/ToggleMusic").isOn);
         Run("click HomePanel/ToggleMusic");
         Assert.True(!AudioManager.DefaultMusicSource.mute && AudioManager.DefaultMusicSource.isPlaying);
+        Engine.Reset();
+        AudioManager.SetMusicMute(true);
+        Assert.Equal(1, PlayerPrefs.GetInt("MusicMute", 0));
     }
 
     [Fact]
@@ -237,7 +240,7 @@ public class JobTests : SceneTest
     {
         NotNew();
         OpenLevel(1);
-        Assert.Contains("[sound] play pressed (loop)", Run("press Draw 0.05", "wait 0.1"));
+        Assert.Contains("[sound] play pressed (loop)\n[sound] stop pressed", Run("press Draw 0.05", "wait 0.1"));
         Assert.Equal(0, Get<LineRenderer>("Draw/Line2").numPositions);
         Assert.True(Get<Button>("GamePanel/Menu").interactable && Get<Button>("GamePanel/Tips").interactable);
         Run("press Draw 0.5");

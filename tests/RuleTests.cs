@@ -76,6 +76,9 @@ public class RuleTests : SceneTest
         Assert.Equal((12, 0, 1), (animal.maxLevel, dress.maxLevel, data.endlessState));
         data.UpdateSubject(SubjectType.ANIMAL, 12, 4);
         Assert.Equal(1, dress.maxLevel);
+        dress.maxLevel = 5;
+        data.UpdateSubject(SubjectType.ANIMAL, 12, 4);
+        Assert.Equal(5, dress.maxLevel);
 
         furniture.maxLevel = 12;
         data.UpdateSubject(SubjectType.FURNITURE, 12, 4);
