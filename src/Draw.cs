@@ -224,6 +224,7 @@ public class Draw : MonoBehaviour
             }
         }
 
+        AudioManager.StopSound("pressed");
         // Anything under one unit counts as a tap: the stick is removed and the round can start
         // again.
         if (len < 1f)
@@ -231,11 +232,9 @@ public class Draw : MonoBehaviour
             line2.numPositions = 0;
             UI.gamePanel.IsDrawing = false;
             isDrawing = false;
-            AudioManager.StopSound("pressed");
             yield break;
         }
         colider2d.enabled = false;
-        AudioManager.StopSound("pressed");
 
         float delta = 1f;
         for (int i = 0, imax = points.Length; i < imax; i++)
