@@ -341,18 +341,18 @@ public class Draw : MonoBehaviour
         spriteRender.sprite = s;
         spriteRender.color = new Color(1f, 1f, 1f, 0f);
         spriteRender.DOColor(Color.white, 1f);
-        float color = 1f;
+        float alpha = 1f;
         // The picture fades in while every outline line fades out over the same second.
-        DG.Tweening.DOTween.To(() => color, (p) =>
+        DG.Tweening.DOTween.To(() => alpha, (p) =>
         {
-            color = p;
+            alpha = p;
             for (int i = 0, imax = lines.Length; i < imax; i++)
             {
                 LineRenderer line = lines[i];
                 Color startColor = line.startColor;
-                startColor.a = color;
+                startColor.a = alpha;
                 Color endColor = line.endColor;
-                endColor.a = color;
+                endColor.a = alpha;
                 line.startColor = startColor;
                 line.endColor = endColor;
             }
