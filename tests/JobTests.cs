@@ -8,7 +8,7 @@ using Xunit;
 public class JobTests : SceneTest
 {
     [Fact]
-    public void J01_StartBuildsHomePlaysMusicEffectBackgroundAndCallsTheSdk()
+    public void StartBuildsHomePlaysMusicEffectBackgroundAndCallsTheSdk()
     {
         Assert.Equal("0", TextOf("HomePanel/TextStar"));
         Assert.Contains("[sound] play bgm (loop)", started);
@@ -29,7 +29,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J02_ProgressIsSavedFreshLoadedLaterAndStartsFreshWhenUnreadable()
+    public void ProgressIsSavedFreshLoadedLaterAndStartsFreshWhenUnreadable()
     {
         Assert.Equal(1, Saved().subjects[0].maxLevel);
         Game.userData.subjects[1].stars[4] = 3;
@@ -43,7 +43,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J03_HomeButtons()
+    public void HomeButtons()
     {
         Assert.Contains("ButtonAD_Click", Run("click HomePanel/AD"));
         Assert.Contains("ButtonRank_Click", Run("click HomePanel/Rank"));
@@ -61,7 +61,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J04_MutesSilenceSoundAndMusicAndHoldAfterRestart()
+    public void MutesSilenceSoundAndMusicAndHoldAfterRestart()
     {
         Run("click HomePanel/Set", "click HomePanel/ToggleSound", "click HomePanel/ToggleMusic");
         Assert.DoesNotContain("[sound]", Run("click HomePanel/Start"));
@@ -80,7 +80,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J05_EscapeOrHomeOnTheHomeScreenQuitsAndKeepsTheData()
+    public void EscapeOrHomeOnTheHomeScreenQuitsAndKeepsTheData()
     {
         Run("click HomePanel/Start");
         Assert.DoesNotContain("QuiteGame", Run("key Escape", "key Home"));
@@ -94,7 +94,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J06_ModeScreenSwipesBetweenClassicAndEndless()
+    public void ModeScreenSwipesBetweenClassicAndEndless()
     {
         Game.userData.subjects[0].stars[0] = 2;
         Run("click HomePanel/Start");
@@ -113,7 +113,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J07_ClassicOpensTheLevelScreen()
+    public void ClassicOpensTheLevelScreen()
     {
         Run("click HomePanel/Start", "click ModePanel/Classics");
         Assert.True(Shown("LevelPanel") && !Shown("ModePanel"));
@@ -121,7 +121,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J08_LockedEndlessAsksToPayAndStaysLockedUnpaid()
+    public void LockedEndlessAsksToPayAndStaysLockedUnpaid()
     {
         Run("click HomePanel/Start", "drag ModePanel 300", "click ModePanel/Endless");
         Assert.True(Shown("ModePanel/EndlessDialog"));
@@ -139,7 +139,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J09_FinishingLevel12WithAStarUnlocksEndlessRounds()
+    public void FinishingLevel12WithAStarUnlocksEndlessRounds()
     {
         NotNew();
         OpenLevel(12);
@@ -154,7 +154,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J10_LevelScreenShowsSubjectSumsAndEachButton()
+    public void LevelScreenShowsSubjectSumsAndEachButton()
     {
         var animal = Game.userData.subjects[0];
         (animal.maxLevel, animal.stars[0], animal.stars[1]) = (3, 4, 2);
@@ -173,7 +173,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J11_SwipingPagesChangesTheSubject()
+    public void SwipingPagesChangesTheSubject()
     {
         Run("click HomePanel/Start", "click ModePanel/Classics", "drag LevelPanel/ScrollView -400", "wait 0.3");
         Assert.Equal("打扮专题", TextOf("LevelPanel/TextSubject"));
@@ -183,7 +183,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J12_LockedLevelShowsAMessageAndAnOpenLevelStarts()
+    public void LockedLevelShowsAMessageAndAnOpenLevelStarts()
     {
         Run("click HomePanel/Start", "click ModePanel/Classics", "click ANIMAL/Level2");
         Assert.Equal("通过上一关后解锁", TextOf("MessagePanel/Content"));
@@ -196,7 +196,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J13_ARoundWalksTheOutlineScoresAndEndsOnTheLevelEndPanel()
+    public void ARoundWalksTheOutlineScoresAndEndsOnTheLevelEndPanel()
     {
         NotNew();
         OpenLevel(1);
@@ -220,7 +220,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J14_TheTutorialCapsTheStickAndEndsOnlyAtFullLength()
+    public void TheTutorialCapsTheStickAndEndsOnlyAtFullLength()
     {
         OpenLevel(1);
         Assert.True(Shown("GuidePanel/Hand/FingerDown"));
@@ -236,7 +236,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J15_ATapCancelsAndPressesDuringARoundAreIgnored()
+    public void ATapCancelsAndPressesDuringARoundAreIgnored()
     {
         NotNew();
         OpenLevel(1);
@@ -252,7 +252,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J16_ARoundSavesItsProgressAtOnce()
+    public void ARoundSavesItsProgressAtOnce()
     {
         NotNew();
         OpenLevel(1);
@@ -263,7 +263,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J17_LevelEndButtons()
+    public void LevelEndButtons()
     {
         NotNew();
         OpenLevel(1);
@@ -282,7 +282,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J18_GameMenuShowsAndSetsTheMutes()
+    public void GameMenuShowsAndSetsTheMutes()
     {
         AudioManager.SetSoundMute(true);
         OpenLevel(1);
@@ -301,7 +301,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J19_MissingBrokenAndEmptyLevelDataShowMessages()
+    public void MissingBrokenAndEmptyLevelDataShowMessages()
     {
         NotNew();
         OpenLevel(1);
@@ -329,7 +329,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J20_EndlessGoesOnWithThreeStarsAndEndsWithFewer()
+    public void EndlessGoesOnWithThreeStarsAndEndsWithFewer()
     {
         NotNew();
         Game.userData.endlessState = 1;
@@ -349,7 +349,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J21_TweenComponentsPlayOnEnableStopOnDisableAndRecordValues()
+    public void TweenComponentsPlayOnEnableStopOnDisableAndRecordValues()
     {
         var title = Get<RectTransform>("HomePanel/Title");
         var frames = Get<Image>("HomePanelEffect/Frames");
@@ -392,7 +392,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J22_IndexPointFollowsTheMouseAndTakesItsIndex()
+    public void IndexPointFollowsTheMouseAndTakesItsIndex()
     {
         var point = GameObject.Find("IndexPoint");
         Input.SetMouse(true, Camera.main.WorldToScreenPoint(point.transform.position), point);
@@ -406,7 +406,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J23_ImageButtonAndContextMenuEntries()
+    public void ImageButtonAndContextMenuEntries()
     {
         var button = new GameObject("ImageButton").AddComponent<ImageButton>();
         button.index = 5;
@@ -428,7 +428,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J24_PublicCallsWithNoCallerWork()
+    public void PublicCallsWithNoCallerWork()
     {
         Game.TestData();
         Assert.All(Saved().subjects, s => Assert.Equal(12, s.maxLevel));
